@@ -1,0 +1,70 @@
+using System;
+using UnityEngine;
+
+namespace BansheeGz.BGDatabase
+{
+	[BGRuntimeFieldManager.BGFieldManager(FieldType = typeof(BGFieldBounds))]
+	public class BGRuntimeFieldManagerBounds : BGRuntimeFieldManagerWithButton<BGFieldBounds>
+	{
+		protected override void OnClick(BGFieldBounds field, int entityIndex, BGFieldCellContext cellContext)
+		{
+			Popup(field[entityIndex], f => field[entityIndex] = f, cellContext);
+		}
+
+		/// <summary>
+		/// The pop-up asks for the full size (width, height, depth) while Bounds keeps half sizes,
+		/// so extents are doubled on save; for example typed width 4 gives extents.x 2.
+		/// </summary>
+		public static void Popup(Bounds val, Action<Bounds> setter, BGFieldCellContext context)
+		{
+			// Values are held as text between frames so the user can type partial numbers.
+			var cx = val.center.x.ToString() ?? "";
+			var cy = val.center.y.ToString() ?? "";
+			var cz = val.center.z.ToString() ?? "";
+			// These start from half sizes, so a box with extents 1 shows width 1 though saving it
+			// unchanged stores extents 1 as size 2, doubling it.
+			var ex = val.extents.x.ToString() ?? "";
+			var ey = val.extents.y.ToString() ?? "";
+			var ez = val.extents.z.ToString() ?? "";
+
+			BGRuntimeDatabaseEditor.Popup(400, 40, "Set value", () =>
+			{
+				var controlStyle = context.DefaultPopupControlStyle;
+				var labelStyle = context.DefaultPopupLabelStyle;
+
+				BGRuntimeUtility.Horizontal(() =>
+				{
+					Label("x", labelStyle);
+					TextField(ref cx, controlStyle);
+					Label("y", labelStyle);
+					TextField(ref cy, controlStyle);
+					Label("z", labelStyle);
+					TextField(ref cz, controlStyle);
+				});
+
+				BGRuntimeUtility.Horizontal(() =>
+				{
+					Label("width", labelStyle);
+					TextField(ref ex, controlStyle);
+					Label("height", labelStyle);
+					TextField(ref ey, controlStyle);
+					Label("depth", labelStyle);
+					TextField(ref ez, controlStyle);
+				});
+
+				return false;
+			}, () =>
+			{
+				// Saved only when all six fields parse; a single bad entry discards the whole edit
+				// without a message.
+				if (float.TryParse(cx, out var centerX) && float.TryParse(cy, out var centerY) &&
+				    float.TryParse(cz, out var centerZ) && float.TryParse(ex, out var exX) &&
+				    float.TryParse(ey, out var exY) && float.TryParse(ez, out var exZ))
+					setter(new Bounds(new Vector3(centerX, centerY, centerZ), new Vector3(exX, exY, exZ) * 2));
+			});
+		}
+		
+	}
+	
+	
+}

@@ -1,0 +1,12 @@
+namespace BansheeGz.BGDatabase
+{
+    /// <summary>
+    /// Stored as a byte to keep each value small.
+    /// </summary>
+    public enum BGRuntimeEditorItemStateEnum : byte
+    {
+        Enabled,
+        Disabled,
+        Hidden
+    }
+}

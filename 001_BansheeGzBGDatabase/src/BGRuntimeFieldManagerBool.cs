@@ -1,0 +1,7 @@
+namespace BansheeGz.BGDatabase
+{
+    [BGFieldManager(FieldType = typeof(BGFieldBool))]
+    public class BGRuntimeFieldManagerBool : BGRuntimeFieldManager
+    {
+    }
+}
