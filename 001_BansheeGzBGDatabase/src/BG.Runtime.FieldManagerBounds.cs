@@ -12,8 +12,8 @@ namespace BansheeGz.BGDatabase
 		}
 
 		/// <summary>
-		/// The pop-up asks for the full size (width, height, depth) while Bounds keeps half sizes,
-		/// so extents are doubled on save; for example typed width 4 gives extents.x 2.
+		/// The pop-up asks for the full size (width, height, depth); for example typed width 4 gives
+		/// extents.x 2.
 		/// </summary>
 		public static void Popup(Bounds val, Action<Bounds> setter, BGFieldCellContext context)
 		{
@@ -21,11 +21,10 @@ namespace BansheeGz.BGDatabase
 			var cx = val.center.x.ToString() ?? "";
 			var cy = val.center.y.ToString() ?? "";
 			var cz = val.center.z.ToString() ?? "";
-			// These start from half sizes, so a box with extents 1 shows width 1 though saving it
-			// unchanged stores extents 1 as size 2, doubling it.
-			var ex = val.extents.x.ToString() ?? "";
-			var ey = val.extents.y.ToString() ?? "";
-			var ez = val.extents.z.ToString() ?? "";
+			// These start from the full size, as they are labelled.
+			var ex = val.size.x.ToString() ?? "";
+			var ey = val.size.y.ToString() ?? "";
+			var ez = val.size.z.ToString() ?? "";
 
 			BGRuntimeDatabaseEditor.Popup(400, 40, "Set value", () =>
 			{
@@ -60,7 +59,7 @@ namespace BansheeGz.BGDatabase
 				if (float.TryParse(cx, out var centerX) && float.TryParse(cy, out var centerY) &&
 				    float.TryParse(cz, out var centerZ) && float.TryParse(ex, out var exX) &&
 				    float.TryParse(ey, out var exY) && float.TryParse(ez, out var exZ))
-					setter(new Bounds(new Vector3(centerX, centerY, centerZ), new Vector3(exX, exY, exZ) * 2));
+					setter(new Bounds(new Vector3(centerX, centerY, centerZ), new Vector3(exX, exY, exZ)));
 			});
 		}
 		

@@ -74,9 +74,9 @@ namespace BansheeGz.BGDatabase
             set
             {
                 settingsFilePath = value;
-				// The raw value, not the resolved path, goes to the context and to Init.
-				EntitiesTable.context.file = value;
-                if (context.Mode == SettingsMode.EditorFormat) { BGRuntimeEFSettings.Init(value, null);}
+				// The resolved path goes to the context and to Init, as in Awake.
+				EntitiesTable.context.file = SettingsFilePath;
+                if (context.Mode == SettingsMode.EditorFormat) { BGRuntimeEFSettings.Init(SettingsFilePath, null);}
             }
         }
 
@@ -130,7 +130,7 @@ namespace BansheeGz.BGDatabase
 	        I = this;
 
 	        //binary resources
-	        var resourcesBytes = Resources.bytes;
+	        var resourcesBytes = Resources != null ? Resources.bytes : null;
 	        BGUiIcon.Data = resourcesBytes;
 	        // BGUiIcon.Data is assigned before this check, so it holds the read bytes even when
 	        // the check throws.

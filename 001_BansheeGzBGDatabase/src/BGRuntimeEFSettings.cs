@@ -20,7 +20,7 @@ namespace BansheeGz.BGDatabase
 		
 		#region Events
 		public static event Action OnChange;
-		public static void FireChange() { }
+		public static void FireChange() { OnChange?.Invoke(); }
 		#endregion
 
 		#region Public members
@@ -82,7 +82,12 @@ namespace BansheeGz.BGDatabase
 		public static void Save(string file)
 		{
 			if (type2Config == null) { type2Config = new BGHashtableString2String();}
-			if (mainModel != null) { type2Config[MainKey] = JsonUtility.ToJson(mainModel);}
+			if (mainModel != null)
+			{
+				// Settings prune what is stale (such as deleted tables) before they are written.
+				mainModel.BeforeSave();
+				type2Config[MainKey] = JsonUtility.ToJson(mainModel);
+			}
 
 			var configJson = JsonUtility.ToJson(type2Config, true);
 

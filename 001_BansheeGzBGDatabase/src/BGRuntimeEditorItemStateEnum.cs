@@ -5,6 +5,7 @@ namespace BansheeGz.BGDatabase
     /// </summary>
     public enum BGRuntimeEditorItemStateEnum : byte
     {
+        Normal,
         Enabled,
         Disabled,
         Hidden

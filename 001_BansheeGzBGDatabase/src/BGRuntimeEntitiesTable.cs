@@ -152,8 +152,8 @@ namespace BansheeGz.BGDatabase
 			}
 
 			// The setter runs even when the table did not change, which forces a column rebuild
-			// and a refetch.
-			Current = meta;
+			// and a refetch. With no table shown yet there is nothing to rebuild.
+			if (meta != null) Current = meta;
 		}
 
 		public override void Gui()
@@ -172,11 +172,9 @@ namespace BansheeGz.BGDatabase
 			{
 				// After a reload the table object may be deleted while a table with the same id
 				// exists again. This looks it up by id to reattach to it.
-				Current = BGRepo.I.GetMeta(metaDropDown.Current.Id);
-				if (Current == null)
-				{
-					if(!AssignFirstMeta()) return;
-				}
+				var meta = BGRepo.I.GetMeta(metaDropDown.Current.Id);
+				if (meta != null) Current = meta;
+				else if(!AssignFirstMeta()) return;
 			}
 
 

@@ -5,7 +5,7 @@ namespace BansheeGz.BGDatabase
     public class BGRuntimeEntityToolExcelImport : BGRuntimeEntityTool
     {
 
-        public override string Name => "Import to Excel";
+        public override string Name => "Import from Excel";
 
         /// <summary>
         /// Read once while the cached tool list is built, so a later change has no effect until

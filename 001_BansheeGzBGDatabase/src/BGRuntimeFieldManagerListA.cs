@@ -49,9 +49,10 @@ namespace BansheeGz.BGDatabase
 
                         if (GUILayout.Button("", context.GetPopupStyle(BGRuntimeStyle.ButtonDelete), GUILayout.Height(height), GUILayout.Width(22)))
                         {
-                            // Removes the item from the stored list in place; ExitGUI stops the
-                            // loop, which now holds stale indices.
+                            // Removes the item and writes the list back, so the change is seen;
+                            // ExitGUI stops the loop, which now holds stale indices.
                             values.RemoveAt(i);
+                            field.SetValue(entityIndex, values);
                             GUIUtility.ExitGUI();
                         }
                     });

@@ -78,12 +78,12 @@ namespace BansheeGz.BGDatabase
             count = entities.Count;
             int pageSize = PageSize;
 
-            //looks like we filtered too much, go one page back
+            //looks like we filtered too much, go back to the last page with rows
             if (pageSize * page >= count)
             {
-                // Example: 45 rows, size 20, page 5 gives page 2 (rows 40-44). With 40 rows the
-                // result is page 2, which starts at row 40 and comes out empty.
-                page = Mathf.FloorToInt(1.0f * count / pageSize);
+                // Example: 45 rows, size 20, page 5 gives page 2 (rows 40-44); 40 rows give page 1
+                // (rows 20-39).
+                page = Mathf.Max(0, Mathf.CeilToInt(1.0f * count / pageSize) - 1);
             }
 
 

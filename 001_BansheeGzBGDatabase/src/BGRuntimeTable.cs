@@ -121,9 +121,9 @@ namespace BansheeGz.BGDatabase {
 				GUILayout.Space(startIndex * height);
 			}
 
-			// Rounded up so a partly visible last row is drawn. For example, a 100-pixel viewport
-			// with 22-pixel rows gives 5 rows.
-			int showedItems = Mathf.CeilToInt(ViewPort.Value.y / height);
+			// Rounded up, plus one for a scroll position between rows, so a partly visible last row
+			// is drawn. For example, a 100-pixel viewport with 22-pixel rows gives 6 rows.
+			int showedItems = Mathf.CeilToInt(ViewPort.Value.y / height) + 1;
 
 			int endIndex;
 			if (startIndex + showedItems >= data.Count) endIndex = data.Count;

@@ -61,9 +61,9 @@ namespace BansheeGz.BGDatabase.Editor
                     GUILayout.ExpandWidth(true), GUILayout.Height(22));
 
                 var state = model.Get(meta.Id);
-                // A table with no stored settings shows as Disabled; nothing is created until the
+                // A table with no stored settings shows as Normal; nothing is created until the
                 // user picks another value.
-                var selState = state == null ? BGRuntimeEditorItemStateEnum.Disabled : state.State;
+                var selState = state == null ? BGRuntimeEditorItemStateEnum.Normal : state.State;
                 var newState = (BGRuntimeEditorItemStateEnum) EditorGUILayout.EnumPopup(selState, BGStyle.CellPopup,
                     GUILayout.Width(200f), GUILayout.Height(22f));
 
@@ -92,7 +92,7 @@ namespace BansheeGz.BGDatabase.Editor
                     GUILayout.ExpandWidth(true), GUILayout.Height(22));
 
 
-                var selState = state == null ? BGRuntimeEditorItemStateEnum.Disabled : state.State;
+                var selState = state == null ? BGRuntimeEditorItemStateEnum.Normal : state.State;
                 var newState = (BGRuntimeEditorItemStateEnum) EditorGUILayout.EnumPopup(selState, BGStyle.CellPopup,
                     GUILayout.Width(150f), GUILayout.Height(22f));
 
