@@ -32,6 +32,8 @@ namespace Example
             }
         }
 
+        private static string Unquote(string text) => text.Length > 1 && text.StartsWith("\"") && text.EndsWith("\"") ? text.Substring(1, text.Length - 2) : text;
+
         private static Vector2 Point(string x, string y) => new Vector2(float.Parse(x), float.Parse(y));
 
         private static bool Run(string[] words)
@@ -51,11 +53,12 @@ namespace Example
                     EngineHost.Refresh();
                     return true;
                 case "click":
-                    var n = 1;
-                    var numbered = words.Length > 2 && int.TryParse(words.Last(), out n);
-                    if (!numbered) n = 1;
-                    var text = numbered ? string.Join(" ", words.Skip(1).SkipLast(1)) : rest;
+                    // The last word is the number N unless the whole text is on screen.
                     Scene.NameIcons();
+                    var n = 1;
+                    var numbered = words.Length > 2 && EngineHost.Find(Unquote(rest)) == null && int.TryParse(words.Last(), out n);
+                    if (!numbered) n = 1;
+                    var text = Unquote(numbered ? string.Join(" ", words.Skip(1).SkipLast(1)) : rest);
                     if (!EngineHost.Click(text, n)) Console.WriteLine($"No control with text \"{text}\" (#{n}) on screen");
                     return true;
                 case "clickat":

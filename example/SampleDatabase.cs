@@ -97,6 +97,13 @@ namespace Example
                 children.GetField("name").SetValue(child.Index, "child" + i);
                 count[child.Index] = i;
             }
+
+            // Ids made from the names, so that settings saved in one run find their tables in the next.
+            foreach (var meta in BGRepo.I.FindMetas(null))
+            {
+                meta.Id = new BGId(meta.Name);
+                meta.ForEachField(field => field.Id = new BGId(meta.Name + "." + field.Name));
+            }
         }
     }
 }

@@ -41,9 +41,8 @@ namespace BansheeGz.BGDatabase
 				return;
 			}
 			
-			// The window id is always 0. The window grows to fit its content, and the area follows
-			// it, so that a click on a row below the requested height does not close the popup.
-			area = GUILayout.Window(0, area, Gui, title);
+			// The window id is always 0.
+			GUILayout.Window(0, area, Gui, title);
 		}
 
 		private static void Gui(int id)

@@ -7,7 +7,8 @@ namespace BansheeGz.BGDatabase
     public abstract class BGMetaObject
     {
         public string Name { get; internal set; }
-        public BGId Id { get; internal set; } = BGId.NewId;
+        /// <summary>Settable, so that a database built in code keeps its ids from run to run.</summary>
+        public BGId Id { get; set; } = BGId.NewId;
         public string DisplayName => Name;
     }
 

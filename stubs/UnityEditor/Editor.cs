@@ -53,7 +53,8 @@ namespace UnityEditor
             foreach (var field in SerializedObject.Fields(target.GetType()).Where(f => !f.IsDefined(typeof(HideInInspector))))
             {
                 var value = field.GetValue(target);
-                GUILayout.Label(field.Name + ": " + (value is Object o ? (o ? o.GetType().Name : "None") : value));
+                var text = value == null || value is Object o && !o ? "None" : value is string || value.GetType().IsPrimitive || value is Enum ? value.ToString() : value.GetType().Name;
+                GUILayout.Label(field.Name + ": " + text);
             }
         }
     }

@@ -33,6 +33,8 @@ namespace UnityEngine
         private static readonly Dictionary<int, Vector2> PendingScroll = new Dictionary<int, Vector2>();
         private static int idBase, idCounter, scrollCounter;
         private static string nextName;
+        private static bool focusNext;
+        private static int windowDepth;
         internal static Rect LastRect;
 
         private static Group Top => Groups.Peek();
@@ -43,7 +45,7 @@ namespace UnityEngine
             Names.Clear();
             nextName = null;
             idBase = surfaceIdBase;
-            idCounter = scrollCounter = 0;
+            idCounter = scrollCounter = windowDepth = 0;
             LastRect = default;
             GUI.enabled = true;
             GUI.color = Color.white;
@@ -144,7 +146,9 @@ namespace UnityEngine
             var screen = Groups.Last().Clip;
             var g = NewGroup(rect.x, rect.y + TitleHeight, false, new Rect(rect.x, rect.y + TitleHeight, rect.width, rect.height - TitleHeight), screen, null);
             Groups.Push(g);
+            windowDepth++;
             func(id);
+            windowDepth--;
             Groups.Pop();
             var result = new Rect(rect.x, rect.y, Math.Max(rect.width, g.MaxX - rect.x), Math.Max(rect.height, g.MaxY - rect.y));
             if (entry != null) entry.Rect = result;
@@ -165,7 +169,9 @@ namespace UnityEngine
 
         internal static void FocusControl(string name)
         {
-            if (name != null && Names.TryGetValue(name, out var id)) GUIUtility.keyboardControl = id;
+            if (name == null || !Names.TryGetValue(name, out var id)) return;
+            GUIUtility.keyboardControl = id;
+            SelectAll = true;
         }
 
         /// <summary>Recorded only on Repaint, and only when it is visible.</summary>
@@ -174,7 +180,7 @@ namespace UnityEngine
             if (Event.current.type != EventType.Repaint) return null;
             var clip = Top.Clip;
             if (rect.xMax <= clip.x || rect.x >= clip.xMax || rect.yMax <= clip.y || rect.y >= clip.yMax) return null;
-            var drawn = new EngineHost.Drawn {Kind = kind, Rect = rect, Text = text ?? "", Image = image, On = on, Disabled = !GUI.enabled, Focused = focused};
+            var drawn = new EngineHost.Drawn {Kind = kind, Rect = rect, Text = text ?? "", Image = image, On = on, Disabled = !GUI.enabled, Focused = focused, InWindow = windowDepth > 0};
             EngineHost.Frame.Add(drawn);
             return drawn;
         }
@@ -207,12 +213,22 @@ namespace UnityEngine
             return Clicked(rect) ? !value : value;
         }
 
-        /// <summary>A click gives the keyboard (and selects the text); typed characters and Backspace edit it.</summary>
+        /// <summary>
+        /// A click gives the keyboard (and selects the text); typed characters and Backspace edit it;
+        /// Tab gives the keyboard to the next text control (to the first when none has it).
+        /// </summary>
         internal static string TextField(string text, GUIStyle style, GUILayoutOption[] options, string kind)
         {
             text = text ?? "";
             var rect = ControlRect(new GUIContent(text), style, options, MinTextWidth);
             var id = NextId();
+            if (focusNext)
+            {
+                focusNext = false;
+                GUIUtility.keyboardControl = id;
+                SelectAll = true;
+            }
+
             Draw(kind, rect, text, null, null, GUIUtility.keyboardControl == id);
             if (Clicked(rect))
             {
@@ -222,8 +238,15 @@ namespace UnityEngine
             }
 
             var e = Event.current;
+            if (e.type == EventType.KeyDown && e.keyCode == KeyCode.Tab && GUIUtility.keyboardControl == 0)
+            {
+                GUIUtility.keyboardControl = id;
+                e.Use();
+            }
+
             if (e.type != EventType.KeyDown || GUIUtility.keyboardControl != id || !GUI.enabled) return text;
-            if (e.keyCode == KeyCode.Backspace) text = SelectAll || text.Length == 0 ? "" : text.Substring(0, text.Length - 1);
+            if (e.keyCode == KeyCode.Tab) focusNext = true;
+            else if (e.keyCode == KeyCode.Backspace) text = SelectAll || text.Length == 0 ? "" : text.Substring(0, text.Length - 1);
             else if (e.character != 0 && !char.IsControl(e.character)) text = (SelectAll ? "" : text) + e.character;
             else return text;
             SelectAll = false;

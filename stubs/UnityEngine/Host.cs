@@ -22,6 +22,7 @@ namespace UnityEngine
             public bool? On;
             public bool Disabled;
             public bool Focused;
+            public bool InWindow;
 
             public Vector2 Center => Rect.center;
 
@@ -160,12 +161,14 @@ namespace UnityEngine
             foreach (var c in text) Dispatch(new Event {type = EventType.KeyDown, character = c});
         }
 
-        /// <summary>The n-th control drawn with that text or image name; controls that react to input come first.</summary>
+        /// <summary>
+        /// The n-th control drawn with that text or image name: controls of a window (a popup, on top)
+        /// first, then controls that react to input, then the rest.
+        /// </summary>
         public static Drawn Find(string text, int n = 1)
         {
-            bool Matches(Drawn d) => d.Text == text || d.Image != null && d.Image.name == text;
-            var found = Frame.Where(d => d.Kind != "label" && d.Kind != "image" && d.Kind != "window" && Matches(d)).ToList();
-            if (found.Count < n) found = Frame.Where(Matches).ToList();
+            var found = Frame.Where(d => d.Text == text || d.Image != null && d.Image.name == text)
+                .OrderBy(d => d.InWindow ? 0 : 1).ThenBy(d => d.Kind == "label" || d.Kind == "image" || d.Kind == "window" ? 1 : 0).ToList();
             return found.Count >= n ? found[n - 1] : null;
         }
 

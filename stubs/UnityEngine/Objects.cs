@@ -153,7 +153,7 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            if (exception is TargetInvocationException && exception.InnerException != null) exception = exception.InnerException;
+            while (exception is TargetInvocationException && exception.InnerException != null) exception = exception.InnerException;
             EngineHost.Print(exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace, true);
         }
     }
