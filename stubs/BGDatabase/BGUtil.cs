@@ -62,7 +62,6 @@ namespace BansheeGz.BGDatabase
         public void AddInt(int value) => writer.Write(value);
         public void AddId(BGId id) => writer.Write(id.ToString());
         public void AddByte(byte value) => writer.Write(value);
-        public void AddString(string value) => writer.Write(value ?? "");
 
         public void AddArray(Action writeItems, int count)
         {
@@ -84,7 +83,6 @@ namespace BansheeGz.BGDatabase
         public int ReadInt() => reader.ReadInt32();
         public BGId ReadId() => new BGId(reader.ReadString());
         public byte ReadByte() => reader.ReadByte();
-        public string ReadString() => reader.ReadString();
 
         public void ReadArray(Action readItem)
         {

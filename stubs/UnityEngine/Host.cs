@@ -131,6 +131,15 @@ namespace UnityEngine
             Refresh();
         }
 
+        /// <summary>Unloads the scene: every object is destroyed (OnDestroy runs) and every surface closed.</summary>
+        public static void Reset()
+        {
+            foreach (var obj in Object.Live.ToArray()) Object.Destroy(obj);
+            Registered.Clear();
+            Frame.Clear();
+            GUIUtility.hotControl = GUIUtility.keyboardControl = 0;
+        }
+
         public static void Refresh()
         {
             Pass(new Event {type = EventType.Layout});
