@@ -175,6 +175,9 @@ namespace BansheeGz.BGDatabase
 				var meta = BGRepo.I.GetMeta(metaDropDown.Current.Id);
 				if (meta != null) Current = meta;
 				else if(!AssignFirstMeta()) return;
+				// The cached rows belong to the deleted table: they are fetched again at once, as for
+				// a chosen table, so this pass does not draw them with the new columns.
+				provider.Provide();
 			}
 
 
