@@ -50,7 +50,7 @@ namespace UnityEditor
         public virtual void OnInspectorGUI()
         {
             GUILayout.Label(target.GetType().Name);
-            foreach (var field in SerializedObject.Fields(target.GetType()).Where(f => !f.IsDefined(typeof(HideInInspector))))
+            foreach (var field in JsonUtility.SerializedFields(target.GetType()).Where(f => !f.IsDefined(typeof(HideInInspector))))
             {
                 var value = field.GetValue(target);
                 var text = value == null || value is Object o && !o ? "None" : value is string || value.GetType().IsPrimitive || value is Enum ? value.ToString() : value.GetType().Name;
@@ -86,23 +86,15 @@ namespace UnityEditor
 
         public SerializedObject(Object target) { this.target = target; }
 
-        internal static IEnumerable<FieldInfo> Fields(Type type)
-        {
-            for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (field.IsPublic || field.IsDefined(typeof(SerializeField)))
-                        yield return field;
-        }
-
         public SerializedProperty FindProperty(string propertyPath) =>
-            Fields(target.GetType()).Any(f => f.Name == propertyPath) ? new SerializedProperty(this, propertyPath) : null;
+            JsonUtility.SerializedFields(target.GetType()).Any(f => f.Name == propertyPath) ? new SerializedProperty(this, propertyPath) : null;
 
         internal void Set(string path, object value) => modified[path] = value;
 
         /// <summary>Writes the changed properties into the object's fields.</summary>
         public bool ApplyModifiedProperties()
         {
-            foreach (var pair in modified) Fields(target.GetType()).First(f => f.Name == pair.Key).SetValue(target, pair.Value);
+            foreach (var pair in modified) JsonUtility.SerializedFields(target.GetType()).First(f => f.Name == pair.Key).SetValue(target, pair.Value);
             var any = modified.Count > 0;
             modified.Clear();
             return any;

@@ -144,7 +144,6 @@ namespace UnityEngine
         public GUIStyle toggle { get; } = new GUIStyle {name = "toggle", padding = new RectOffset(15, 0, 1, 2)};
         public GUIStyle textField { get; } = new GUIStyle {name = "textfield", padding = new RectOffset(3, 3, 1, 2)};
         public GUIStyle textArea { get; } = new GUIStyle {name = "textarea", padding = new RectOffset(3, 3, 1, 2), wordWrap = true};
-        public GUIStyle window { get; } = new GUIStyle {name = "window", padding = new RectOffset(8, 8, 18, 8)};
         public GUIStyle horizontalSlider { get; } = new GUIStyle {name = "horizontalslider", fixedHeight = 16};
     }
 }

@@ -6,9 +6,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
+
+[assembly: InternalsVisibleTo("UnityEditor")]
 
 namespace UnityEngine
 {

@@ -76,8 +76,6 @@ namespace UnityEngine
             return component;
         }
 
-        public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
-
         public void SetActive(bool value)
         {
             activeSelf = value;
