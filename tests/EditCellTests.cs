@@ -157,6 +157,18 @@ namespace Tests
             Assert.Equal(stored, Text("Unity", column, 0));
         }
 
+        /// <summary>The popup's area grows to fit its rows, so a click on the second row stays in it.</summary>
+        [Fact]
+        public void SecondRowOfTwoRowPopupIsClicked()
+        {
+            Play("Unity");
+            Click(Cell("rect", "alpha"));
+            Click(Popup("textfield")[2]);
+            EngineHost.Type("7");
+            ClickOutside();
+            Assert.Equal("(x:1.00, y:2.00, width:7.00, height:4.00)", Text("Unity", "rect", 0));
+        }
+
         [Fact]
         public void RelationSingle()
         {

@@ -41,8 +41,11 @@ namespace BansheeGz.BGDatabase
 				return;
 			}
 			
-			// The window id is always 0.
-			GUILayout.Window(0, area, Gui, title);
+			// The window id is always 0. It grows to fit its content, and the grown rect is kept as
+			// the area, so clicks on its lower rows stay inside. A popup opened by the action keeps its own.
+			var shown = action;
+			var rect = GUILayout.Window(0, area, Gui, title);
+			if (action == shown) { area = rect;}
 		}
 
 		private static void Gui(int id)
