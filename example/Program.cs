@@ -85,9 +85,24 @@ namespace Example
             return false;
         }
 
-        /// <summary>Edits a serialized field by its dotted path, as the engine's default inspector does.</summary>
+        /// <summary>
+        /// Edits a serialized field by its dotted path, as the engine's default inspector does, or sets a
+        /// public property of the component (such as SettingsFilePath), as a game script does.
+        /// </summary>
         private static void Set(object target, string path, string value)
         {
+            object Parse(Type type) => value == "null" && !type.IsValueType ? null
+                : type.IsEnum ? Enum.Parse(type, value, true)
+                : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+
+            var property = target.GetType().GetProperty(path);
+            if (property != null)
+            {
+                property.SetValue(target, Parse(property.PropertyType));
+                EngineHost.Refresh();
+                return;
+            }
+
             var names = path.Split('.');
             for (var i = 0; i < names.Length; i++)
             {
@@ -99,10 +114,7 @@ namespace Example
                     continue;
                 }
 
-                var type = field.FieldType;
-                field.SetValue(target, value == "null" && !type.IsValueType ? null
-                    : type.IsEnum ? Enum.Parse(type, value, true)
-                    : Convert.ChangeType(value, type, CultureInfo.InvariantCulture));
+                field.SetValue(target, Parse(field.FieldType));
             }
         }
     }

@@ -65,6 +65,10 @@ namespace Tests
             Assert.Equal(expected, Scene.Editor.SettingsFilePath);
             Assert.Equal(expected, Scene.Editor.Context.file);
             Assert.Equal(2, BGRuntimeEFSettings.Model.EntityPagerSize);
+            // The table shown while playing takes the new file's page size at once.
+            EngineHost.Refresh();
+            Assert.Equal(new[] {"alpha", "beta"}, Rows());
+            Assert.True(Shown("/ 2"));
         }
 
         [Fact]

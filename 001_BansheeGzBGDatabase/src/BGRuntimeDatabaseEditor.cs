@@ -76,7 +76,9 @@ namespace BansheeGz.BGDatabase
                 settingsFilePath = value;
 				// The resolved path goes to the context and to Init, as in Awake.
 				EntitiesTable.context.file = SettingsFilePath;
-                if (context.Mode == SettingsMode.EditorFormat) { BGRuntimeEFSettings.Init(SettingsFilePath, null);}
+                // The table is refreshed after the settings are re-read, as for a change of the
+                // component's settings, so it takes the new file's page sizes, widths and hidden fields.
+                if (context.Mode == SettingsMode.EditorFormat) { BGRuntimeEFSettings.Init(SettingsFilePath, null); entitiesTable.Refresh();}
             }
         }
 
