@@ -1,7 +1,7 @@
 // Stand-in for the engine (Unity is the host and is not rebuilt here): the host side. It calls the
-// components' messages by name, runs every GUI surface for each input event (Layout, the event,
-// Layout, Repaint) and records what Repaint drew, so that a host program or a test can read the
-// screen and find a control by its text.
+// components' messages by name, runs every GUI surface for each event (Layout, the event, Layout,
+// Repaint; a mouse event goes only to the surfaces under the mouse) and records what Repaint
+// drew, so that a host program or a test can read the screen and find a control by its text.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -107,6 +107,9 @@ namespace UnityEngine
             var surfaces = Surfaces();
             var input = e.type != EventType.Layout && e.type != EventType.Repaint;
             if (input) surfaces.Reverse();
+            // As in the engine, a mouse event goes only to the surfaces under the mouse; keys go to all.
+            if (input && e.type != EventType.KeyDown && e.type != EventType.KeyUp)
+                surfaces = surfaces.Where(s => s.Area.Contains(e.mousePosition)).ToList();
             foreach (var surface in surfaces)
             {
                 if (!IdBases.TryGetValue(surface.Owner, out var idBase)) IdBases[surface.Owner] = idBase = (IdBases.Count + 1) * 100000;
