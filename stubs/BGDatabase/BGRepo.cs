@@ -98,6 +98,7 @@ namespace BansheeGz.BGDatabase
         {
             var r = new BinaryReader(new MemoryStream(data));
             var map = new Dictionary<BGId, BGEntity>();
+            var old = new List<BGMetaEntity>(metas);
             foreach (var meta in metas) meta.IsDeleted = true;
             metas.Clear();
             loading = true;
@@ -150,6 +151,14 @@ namespace BansheeGz.BGDatabase
                 foreach (var f in m.fields)
                     if (f.StoredType != null)
                         for (var i = 0; i < m.entities.Count; i++) f.SetValue(i, BGCodec.Read(r, f.StoredType, f, map));
+            }
+            catch
+            {
+                // Data that is not a database leaves the tables and rows as they were.
+                metas.Clear();
+                metas.AddRange(old);
+                foreach (var meta in metas) meta.IsDeleted = false;
+                throw;
             }
             finally
             {
