@@ -29,6 +29,7 @@ namespace UnityEngine
         public bool control { get; set; }
         public bool shift { get; set; }
         public bool alt { get; set; }
+        public bool isKey => type == EventType.KeyDown || type == EventType.KeyUp;
 
         public void Use() => type = EventType.Used;
     }

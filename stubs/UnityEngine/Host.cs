@@ -108,7 +108,7 @@ namespace UnityEngine
             var input = e.type != EventType.Layout && e.type != EventType.Repaint;
             if (input) surfaces.Reverse();
             // As in the engine, a mouse event goes only to the surfaces under the mouse; keys go to all.
-            if (input && e.type != EventType.KeyDown && e.type != EventType.KeyUp)
+            if (input && !e.isKey)
                 surfaces = surfaces.Where(s => s.Area.Contains(e.mousePosition)).ToList();
             foreach (var surface in surfaces)
             {
@@ -122,7 +122,7 @@ namespace UnityEngine
         /// <summary>Layout, the event, Layout, then Repaint, which refills Frame.</summary>
         public static void Dispatch(Event e)
         {
-            if (e.type != EventType.KeyDown && e.type != EventType.KeyUp)
+            if (!e.isKey)
             {
                 mouse = e.mousePosition;
                 Input.mousePosition = new Vector3(mouse.x, Screen.height - mouse.y, 0);
