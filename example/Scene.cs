@@ -80,6 +80,7 @@ namespace Example
 
         public void Play()
         {
+            Application.isPlaying = true;
             foreach (var gameObject in Objects) gameObject.SetActive(true);
             EngineHost.Refresh();
         }

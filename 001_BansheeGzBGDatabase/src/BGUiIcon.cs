@@ -56,9 +56,10 @@ namespace BansheeGz.BGDatabase
 
 				texture.LoadRawTextureData(bytes);
 				texture.Apply();
-				// Keeps the cached texture alive across scene loads and unused-asset unloading.
+				// Keeps the cached texture alive across scene loads (play mode only: the engine refuses
+				// DontDestroyOnLoad outside it) and unused-asset unloading.
 				// Otherwise the cached reference would point to a destroyed object.
-				UnityEngine.Object.DontDestroyOnLoad(texture);
+				if (Application.isPlaying) UnityEngine.Object.DontDestroyOnLoad(texture);
 				texture.hideFlags = HideFlags.DontUnloadUnusedAsset;
 
 				return texture;

@@ -134,9 +134,10 @@ namespace UnityEngine
             Refresh();
         }
 
-        /// <summary>Unloads the scene: every object is destroyed (OnDestroy runs) and every surface closed.</summary>
+        /// <summary>Unloads the scene and leaves play mode: every object is destroyed (OnDestroy runs) and every surface closed.</summary>
         public static void Reset()
         {
+            Application.isPlaying = false;
             foreach (var obj in Object.Live.ToArray()) Object.Destroy(obj);
             Registered.Clear();
             Frame.Clear();

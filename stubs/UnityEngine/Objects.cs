@@ -160,6 +160,8 @@ namespace UnityEngine
     {
         public static string streamingAssetsPath => Folder("StreamingAssets");
         public static string persistentDataPath => Folder("PersistentData");
+        /// <summary>Set by the host when it enters play mode.</summary>
+        public static bool isPlaying { get; set; }
 
         private static string Folder(string name) => Directory.CreateDirectory(Path.Combine(Directory.GetCurrentDirectory(), name)).FullName;
     }
