@@ -46,7 +46,7 @@ namespace BansheeGz.BGDatabase
 			if (string.IsNullOrEmpty(filter) || result.Count == 0) return;
 			// Both sides are upper-cased with the invariant culture, so "abc" matches "xABCy"
 			// whatever the user's locale.
-			var lowFilter = filter.ToUpper(CultureInfo.InvariantCulture);
+			var upperFilter = filter.ToUpper(CultureInfo.InvariantCulture);
 			var meta      = result[0].Meta;
 			// This walks backwards so that RemoveAt does not skip rows.
 			for (var i = result.Count - 1; i >= 0; i--)
@@ -57,7 +57,7 @@ namespace BansheeGz.BGDatabase
 				{
 					var text = meta.GetField(j).ToString(entity.Index);
 					if (string.IsNullOrEmpty(text)) continue;
-					if (text.ToUpper(CultureInfo.InvariantCulture).IndexOf(lowFilter, StringComparison.Ordinal) != -1)
+					if (text.ToUpper(CultureInfo.InvariantCulture).IndexOf(upperFilter, StringComparison.Ordinal) != -1)
 					{
 						hide = false;
 						break;

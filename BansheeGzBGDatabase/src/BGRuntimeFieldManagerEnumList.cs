@@ -32,7 +32,7 @@ namespace BansheeGz.BGDatabase
             var scrollPane = new BGRuntimeScrollView(() =>
             {
                 // Read again each frame, so the toggles follow changes made elsewhere.
-                var value0 = field[entityIndex];
+                var selectedValues = field[entityIndex];
                 foreach (var value in values)
                 {
                     BGRuntimeUtility.Horizontal(() =>
@@ -42,7 +42,7 @@ namespace BansheeGz.BGDatabase
                         var size = style.CalcSize(new GUIContent(text));
                         GUILayout.Label(text, style, GUILayout.Height(size.y), GUILayout.ExpandWidth(true));
 
-                        var toggle = value0 != null && value0.Cast<object>().Contains(value);
+                        var toggle = selectedValues != null && selectedValues.Cast<object>().Contains(value);
                         var result = GUILayout.Toggle(toggle, "", context.GetPopupStyle(BGRuntimeStyle.CellToggle), GUILayout.Width(30), GUILayout.Height(size.y));
 
 
@@ -51,19 +51,19 @@ namespace BansheeGz.BGDatabase
 
                         if (result)
                         {
-                            if (value0 == null) value0 = new List<Enum>();
-                            value0.Add((Enum) value);
+                            if (selectedValues == null) selectedValues = new List<Enum>();
+                            selectedValues.Add((Enum) value);
                         }
                         else
                         {
-                            // value0 is not null here, because the toggle could only have been on
-                            // if the list held the value.
-                            value0.RemoveAll(v => object.Equals(v, value));
+                            // selectedValues is not null here, because the toggle could only have
+                            // been on if the list held the value.
+                            selectedValues.RemoveAll(v => object.Equals(v, value));
                         }
 
                         // Assigning the list back lets the field store the change, even when the
                         // same list was edited in place.
-                        field[entityIndex] = value0;
+                        field[entityIndex] = selectedValues;
                     });
                 }
             }, false, false);

@@ -9,7 +9,7 @@ namespace BansheeGz.BGDatabase
         /// <summary>
         /// Draws the input row shown above the value list in the popup.
         /// </summary>
-        protected abstract void AddPanel(T field, int entityIndex, BGFieldCellContext bgFieldCellContext);
+        protected abstract void AddPanel(T field, int entityIndex, BGFieldCellContext context);
 
         protected override string GetButtonText(T fieldTyped, int entityIndex)
         {

@@ -9,7 +9,7 @@ namespace BansheeGz.BGDatabase
     public abstract class BGRuntimeFieldManagerNullable<T> : BGRuntimeFieldManager where T : struct
     {
         protected abstract void EditValue(BGFieldCachedStructNullableA<T> field, int entityIndex,
-            GUILayoutOption[] getOptions, BGFieldCellContext context);
+            GUILayoutOption[] options, BGFieldCellContext context);
 
         public override void Edit(BGFieldCellContext context)
         {
@@ -81,10 +81,10 @@ namespace BansheeGz.BGDatabase
     public class BGRuntimeFieldManagerBoolNullable : BGRuntimeFieldManagerNullable<bool>
     {
         protected override void EditValue(BGFieldCachedStructNullableA<bool> field, int entityIndex,
-            GUILayoutOption[] getOptions, BGFieldCellContext context)
+            GUILayoutOption[] options, BGFieldCellContext context)
         {
             // .Value is safe here only because Edit calls this method when the cell has a value.
-            field[entityIndex] = GUILayout.Toggle(field[entityIndex].Value, "", BGRuntimeStyle.CellToggleLB, getOptions);
+            field[entityIndex] = GUILayout.Toggle(field[entityIndex].Value, "", BGRuntimeStyle.CellToggleLB, options);
         }
     }
 
@@ -92,12 +92,12 @@ namespace BansheeGz.BGDatabase
     public class BGRuntimeFieldManagerDoubleNullable : BGRuntimeFieldManagerNullable<double>
     {
         protected override void EditValue(BGFieldCachedStructNullableA<double> field, int entityIndex,
-            GUILayoutOption[] getOptions, BGFieldCellContext context)
+            GUILayoutOption[] options, BGFieldCellContext context)
         {
             // The popup setter stores the value through the nullable indexer when the popup
             // confirms.
             if (GUILayout.Button(field[entityIndex].Value.ToString(), BGRuntimeStyle.CellButtonLB,
-                getOptions))
+                options))
                 BGRuntimeFieldManagerDouble.Popup(field[entityIndex].Value, d => field[entityIndex] = d, context);
         }
     }
@@ -106,10 +106,10 @@ namespace BansheeGz.BGDatabase
     public class BGRuntimeFieldManagerFloatNullable : BGRuntimeFieldManagerNullable<float>
     {
         protected override void EditValue(BGFieldCachedStructNullableA<float> field, int entityIndex,
-            GUILayoutOption[] getOptions, BGFieldCellContext context)
+            GUILayoutOption[] options, BGFieldCellContext context)
         {
             if (GUILayout.Button(field[entityIndex].Value.ToString(), BGRuntimeStyle.CellButtonLB,
-                getOptions))
+                options))
                 BGRuntimeFieldManagerFloat.Popup(field[entityIndex].Value, d => field[entityIndex] = d, context);
         }
     }
@@ -118,10 +118,10 @@ namespace BansheeGz.BGDatabase
     public class BGRuntimeFieldManagerIntNullable : BGRuntimeFieldManagerNullable<int>
     {
         protected override void EditValue(BGFieldCachedStructNullableA<int> field, int entityIndex,
-            GUILayoutOption[] getOptions, BGFieldCellContext context)
+            GUILayoutOption[] options, BGFieldCellContext context)
         {
             if (GUILayout.Button(field[entityIndex].Value.ToString(), BGRuntimeStyle.CellButtonLB,
-                getOptions))
+                options))
                 BGRuntimeFieldManagerInt.Popup(field[entityIndex].Value, d => field[entityIndex] = d, context);
         }
     }
@@ -130,10 +130,10 @@ namespace BansheeGz.BGDatabase
     public class BGRuntimeFieldManagerLongNullable : BGRuntimeFieldManagerNullable<long>
     {
         protected override void EditValue(BGFieldCachedStructNullableA<long> field, int entityIndex,
-            GUILayoutOption[] getOptions, BGFieldCellContext context)
+            GUILayoutOption[] options, BGFieldCellContext context)
         {
             if (GUILayout.Button(field[entityIndex].Value.ToString(), BGRuntimeStyle.CellButtonLB,
-                getOptions))
+                options))
                 BGRuntimeFieldManagerLong.Popup(field[entityIndex].Value, d => field[entityIndex] = d, context);
         }
     }

@@ -18,12 +18,12 @@ namespace BansheeGz.BGDatabase
         {
             // Origin and direction are kept as six separate strings so each field can be edited
             // freely.
-            var cx = val.origin.x + "";
-            var cy = val.origin.y + "";
-            var cz = val.origin.z + "";
-            var ex = val.direction.x + "";
-            var ey = val.direction.y + "";
-            var ez = val.direction.z + "";
+            var x = val.origin.x + "";
+            var y = val.origin.y + "";
+            var z = val.origin.z + "";
+            var dirX = val.direction.x + "";
+            var dirY = val.direction.y + "";
+            var dirZ = val.direction.z + "";
             // Wider than the other popups because each row holds three label and field pairs.
             BGRuntimeDatabaseEditor.Popup(400, 40, "Set value", () =>
             {
@@ -32,20 +32,20 @@ namespace BansheeGz.BGDatabase
                 BGRuntimeUtility.Horizontal(() =>
                 {
                     Label("x", label);
-                    TextField(ref cx, control);
+                    TextField(ref x, control);
                     Label("y", label);
-                    TextField(ref cy, control);
+                    TextField(ref y, control);
                     Label("z", label);
-                    TextField(ref cz, control);
+                    TextField(ref z, control);
                 });
                 BGRuntimeUtility.Horizontal(() =>
                 {
                     Label("dirX", label);
-                    TextField(ref ex, control);
+                    TextField(ref dirX, control);
                     Label("dirY", label);
-                    TextField(ref ey, control);
+                    TextField(ref dirY, control);
                     Label("dirZ", label);
-                    TextField(ref ez, control);
+                    TextField(ref dirZ, control);
                 });
 
                 // Returning false keeps the popup open; the value is applied only through the
@@ -53,16 +53,16 @@ namespace BansheeGz.BGDatabase
                 return false;
             }, () =>
             {
-                float fcx;
-                float fcy;
-                float fcz;
-                float fex;
-                float fey;
-                float fez;
+                float fx;
+                float fy;
+                float fz;
+                float fdirX;
+                float fdirY;
+                float fdirZ;
                 // Every one of the six strings must parse as a float; if any fails the setter is
                 // skipped and the stored ray stays as it was.
-                if (float.TryParse(cx, out fcx) && float.TryParse(cy, out fcy) && float.TryParse(cz, out fcz) && float.TryParse(ex, out fex) && float.TryParse(ey, out fey) && float.TryParse(ez, out fez))
-                    setter(new Ray(new Vector3(fcx, fcy, fcz), new Vector3(fex, fey, fez)));
+                if (float.TryParse(x, out fx) && float.TryParse(y, out fy) && float.TryParse(z, out fz) && float.TryParse(dirX, out fdirX) && float.TryParse(dirY, out fdirY) && float.TryParse(dirZ, out fdirZ))
+                    setter(new Ray(new Vector3(fx, fy, fz), new Vector3(fdirX, fdirY, fdirZ)));
             });
         }
     }

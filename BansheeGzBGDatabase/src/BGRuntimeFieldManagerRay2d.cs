@@ -16,12 +16,10 @@ namespace BansheeGz.BGDatabase
 
         public static void Popup(Ray2D val, Action<Ray2D> setter, BGFieldCellContext context)
         {
-            // z and w hold the direction components, not extra axes; they match the dirX and dirY
-            // fields below.
             var x = val.origin.x + "";
             var y = val.origin.y + "";
-            var z = val.direction.x + "";
-            var w = val.direction.y + "";
+            var dirX = val.direction.x + "";
+            var dirY = val.direction.y + "";
             BGRuntimeDatabaseEditor.Popup(300, 40, "Set value", () =>
             {
                 var label = context.DefaultPopupLabelStyle;
@@ -36,22 +34,22 @@ namespace BansheeGz.BGDatabase
                 BGRuntimeUtility.Horizontal(() =>
                 {
                     Label("dirX", label);
-                    TextField(ref z, control);
+                    TextField(ref dirX, control);
                     Label("dirY", label);
-                    TextField(ref w, control);
+                    TextField(ref dirY, control);
                 });
 
                 // Never closes by itself; the confirm callback does the write.
                 return false;
             }, () =>
             {
-                float fcx;
-                float fcy;
-                float fex;
-                float fey;
+                float fx;
+                float fy;
+                float fdirX;
+                float fdirY;
                 // All four strings must parse; any failure leaves the stored ray unchanged.
-                if (float.TryParse(x, out fcx) && float.TryParse(y, out fcy) && float.TryParse(z, out fex) && float.TryParse(w, out fey))
-                    setter(new Ray2D(new Vector2(fcx, fcy), new Vector2(fex, fey)));
+                if (float.TryParse(x, out fx) && float.TryParse(y, out fy) && float.TryParse(dirX, out fdirX) && float.TryParse(dirY, out fdirY))
+                    setter(new Ray2D(new Vector2(fx, fy), new Vector2(fdirX, fdirY)));
             });
         }
     }

@@ -16,11 +16,10 @@ namespace BansheeGz.BGDatabase
 
         public static void Popup(Rect val, Action<Rect> setter, BGFieldCellContext context)
         {
-            // z and w carry width and height, shown under those labels below.
             var x = val.x + "";
             var y = val.y + "";
-            var z = val.width + "";
-            var w = val.height + "";
+            var width = val.width + "";
+            var height = val.height + "";
             BGRuntimeDatabaseEditor.Popup(300, 40, "Set value", () =>
             {
                 var label = context.DefaultPopupLabelStyle;
@@ -35,23 +34,23 @@ namespace BansheeGz.BGDatabase
                 BGRuntimeUtility.Horizontal(() =>
                 {
                     Label("width", label);
-                    TextField(ref z, control);
+                    TextField(ref width, control);
                     Label("height", label);
-                    TextField(ref w, control);
+                    TextField(ref height, control);
                 });
 
                 // Keeps the popup open; the value is written only in the confirm callback.
                 return false;
             }, () =>
             {
-                float fcx;
-                float fcy;
-                float fex;
-                float fey;
+                float fx;
+                float fy;
+                float fwidth;
+                float fheight;
                 // Parsing is all or nothing: if any of the four strings fails, the rect is not
                 // changed.
-                if (float.TryParse(x, out fcx) && float.TryParse(y, out fcy) && float.TryParse(z, out fex) && float.TryParse(w, out fey))
-                    setter(new Rect(fcx, fcy, fex, fey));
+                if (float.TryParse(x, out fx) && float.TryParse(y, out fy) && float.TryParse(width, out fwidth) && float.TryParse(height, out fheight))
+                    setter(new Rect(fx, fy, fwidth, fheight));
             });
         }
     }

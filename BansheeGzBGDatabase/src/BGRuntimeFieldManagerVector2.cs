@@ -35,12 +35,12 @@ namespace BansheeGz.BGDatabase
                 return false;
             }, () =>
             {
-                float fcx;
-                float fcy;
+                float fx;
+                float fy;
                 // Both parts must parse as floats; otherwise the setter is not called and the row
                 // keeps its vector.
-                if (float.TryParse(x, out fcx) && float.TryParse(y, out fcy))
-                    setter(new Vector2(fcx, fcy));
+                if (float.TryParse(x, out fx) && float.TryParse(y, out fy))
+                    setter(new Vector2(fx, fy));
             });
         }
     }

@@ -39,12 +39,12 @@ namespace BansheeGz.BGDatabase
                 return false;
             }, () =>
             {
-                float fcx;
-                float fcy;
-                float fcz;
+                float fx;
+                float fy;
+                float fz;
                 // All three parts must parse; one failure leaves the stored vector as it was.
-                if (float.TryParse(x, out fcx) && float.TryParse(y, out fcy) && float.TryParse(z, out fcz))
-                    setter(new Vector3(fcx, fcy, fcz));
+                if (float.TryParse(x, out fx) && float.TryParse(y, out fy) && float.TryParse(z, out fz))
+                    setter(new Vector3(fx, fy, fz));
             });
         }
     }

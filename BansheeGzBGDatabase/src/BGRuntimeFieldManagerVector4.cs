@@ -44,14 +44,14 @@ namespace BansheeGz.BGDatabase
                 return false;
             }, () =>
             {
-                float fcx;
-                float fcy;
-                float fcz;
-                float fcw;
+                float fx;
+                float fy;
+                float fz;
+                float fw;
                 // All four must parse or nothing is written, so invalid text is dropped without a
                 // message.
-                if (float.TryParse(x, out fcx) && float.TryParse(y, out fcy) && float.TryParse(z, out fcz) && float.TryParse(w, out fcw))
-                    setter(new Vector4(fcx, fcy, fcz, fcw));
+                if (float.TryParse(x, out fx) && float.TryParse(y, out fy) && float.TryParse(z, out fz) && float.TryParse(w, out fw))
+                    setter(new Vector4(fx, fy, fz, fw));
             });
         }
     }

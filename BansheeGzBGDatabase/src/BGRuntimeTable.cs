@@ -15,9 +15,9 @@ namespace BansheeGz.BGDatabase {
 		readonly BGRuntimeScrollView scrollView;
 
 		/// <summary>
-		/// Both scrollbars are hidden; MyGui draws the body.
+		/// Both scrollbars are hidden; BodyGui draws the body.
 		/// </summary>
-		public BGRuntimeTable() => scrollView = new BGRuntimeScrollView(MyGui, false, false);
+		public BGRuntimeTable() => scrollView = new BGRuntimeScrollView(BodyGui, false, false);
 
 		private enum Offsets {
 			StartOffset,
@@ -98,7 +98,7 @@ namespace BansheeGz.BGDatabase {
 
 		public void OnMouseUp() => resizingColumn = null;
 
-		private void MyGui() {
+		private void BodyGui() {
 			// Refreshing only on Layout keeps the list the same between Layout and Repaint, so
 			// both passes produce the same controls.
 			if (data == null || BGRuntimeUtility.EventIsLayout) data = Provider();

@@ -202,8 +202,8 @@ namespace BansheeGz.BGDatabase.EF
         /// </summary>
         public List<string> GetFieldsOrderList(BGId metaId)
         {
-            var meteTableConfig = GetMetaTableConfig(metaId);
-            return meteTableConfig?.OrderFields;
+            var metaTableConfig = GetMetaTableConfig(metaId);
+            return metaTableConfig?.OrderFields;
         }
 
         /// <summary>
