@@ -249,7 +249,7 @@ namespace BansheeGz.BGDatabase
 			{
 				style = new GUIStyle(style)
 				        {
-					        fontSize = 13 + context.guiCustomization.tableHeaderFontSizeExtra
+					        fontSize = BGGUICustomization.DefaultFontSize + context.guiCustomization.tableHeaderFontSizeExtra
 				        };
 			}
 

@@ -18,13 +18,13 @@ namespace BansheeGz.BGDatabase
 		public static void Popup(Bounds val, Action<Bounds> setter, BGFieldCellContext context)
 		{
 			// Values are held as text between frames so the user can type partial numbers.
-			var cx = val.center.x.ToString() ?? "";
-			var cy = val.center.y.ToString() ?? "";
-			var cz = val.center.z.ToString() ?? "";
+			var cx = val.center.x.ToString();
+			var cy = val.center.y.ToString();
+			var cz = val.center.z.ToString();
 			// These start from the full size, as they are labelled.
-			var ex = val.size.x.ToString() ?? "";
-			var ey = val.size.y.ToString() ?? "";
-			var ez = val.size.z.ToString() ?? "";
+			var sx = val.size.x.ToString();
+			var sy = val.size.y.ToString();
+			var sz = val.size.z.ToString();
 
 			BGRuntimeDatabaseEditor.Popup(400, 40, "Set value", () =>
 			{
@@ -44,11 +44,11 @@ namespace BansheeGz.BGDatabase
 				BGRuntimeUtility.Horizontal(() =>
 				{
 					Label("width", labelStyle);
-					TextField(ref ex, controlStyle);
+					TextField(ref sx, controlStyle);
 					Label("height", labelStyle);
-					TextField(ref ey, controlStyle);
+					TextField(ref sy, controlStyle);
 					Label("depth", labelStyle);
-					TextField(ref ez, controlStyle);
+					TextField(ref sz, controlStyle);
 				});
 
 				return false;
@@ -57,9 +57,9 @@ namespace BansheeGz.BGDatabase
 				// Saved only when all six fields parse; a single bad entry discards the whole edit
 				// without a message.
 				if (float.TryParse(cx, out var centerX) && float.TryParse(cy, out var centerY) &&
-				    float.TryParse(cz, out var centerZ) && float.TryParse(ex, out var exX) &&
-				    float.TryParse(ey, out var exY) && float.TryParse(ez, out var exZ))
-					setter(new Bounds(new Vector3(centerX, centerY, centerZ), new Vector3(exX, exY, exZ)));
+				    float.TryParse(cz, out var centerZ) && float.TryParse(sx, out var sizeX) &&
+				    float.TryParse(sy, out var sizeY) && float.TryParse(sz, out var sizeZ))
+					setter(new Bounds(new Vector3(centerX, centerY, centerZ), new Vector3(sizeX, sizeY, sizeZ)));
 			});
 		}
 		

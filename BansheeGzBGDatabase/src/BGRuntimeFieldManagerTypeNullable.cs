@@ -25,7 +25,7 @@ namespace BansheeGz.BGDatabase
 		{
 			// Text of the non-null value; the pop-up then edits a copy and writes it back through
 			// the setter.
-			if (!GUILayout.Button(field[entityIndex].Value.ToString() ?? "", BGRuntimeStyle.CellButtonLB, options))
+			if (!GUILayout.Button(field[entityIndex].Value.ToString(), BGRuntimeStyle.CellButtonLB, options))
 				return;
 			BGRuntimeFieldManagerQuaternion.Popup(field[entityIndex].Value, d => field[entityIndex] = d, context);
 		}
@@ -36,7 +36,7 @@ namespace BansheeGz.BGDatabase
 	{
 		protected override void EditValue(BGFieldCachedStructNullableA<Vector2> field, int entityIndex, GUILayoutOption[] options, BGFieldCellContext context)
 		{
-			if (!GUILayout.Button(field[entityIndex].Value.ToString() ?? "", BGRuntimeStyle.CellButtonLB, options))
+			if (!GUILayout.Button(field[entityIndex].Value.ToString(), BGRuntimeStyle.CellButtonLB, options))
 				return;
 			BGRuntimeFieldManagerVector2.Popup(field[entityIndex].Value, d => field[entityIndex] = d, context);
 		}
@@ -47,7 +47,7 @@ namespace BansheeGz.BGDatabase
 	{
 		protected override void EditValue(BGFieldCachedStructNullableA<Vector3> field, int entityIndex, GUILayoutOption[] options, BGFieldCellContext context)
 		{
-			if (!GUILayout.Button(field[entityIndex].Value.ToString() ?? "", BGRuntimeStyle.CellButtonLB, options))
+			if (!GUILayout.Button(field[entityIndex].Value.ToString(), BGRuntimeStyle.CellButtonLB, options))
 				return;
 			BGRuntimeFieldManagerVector3.Popup(field[entityIndex].Value, d => field[entityIndex] = d, context);
 		}
@@ -58,7 +58,7 @@ namespace BansheeGz.BGDatabase
 	{
 		protected override void EditValue(BGFieldCachedStructNullableA<Vector4> field, int entityIndex, GUILayoutOption[] options, BGFieldCellContext context)
 		{
-			if (!GUILayout.Button(field[entityIndex].Value.ToString() ?? "", BGRuntimeStyle.CellButtonLB, options))
+			if (!GUILayout.Button(field[entityIndex].Value.ToString(), BGRuntimeStyle.CellButtonLB, options))
 				return;
 			BGRuntimeFieldManagerVector4.Popup(field[entityIndex].Value, d => field[entityIndex] = d, context);
 		}

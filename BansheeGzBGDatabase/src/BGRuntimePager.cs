@@ -58,8 +58,8 @@ namespace BansheeGz.BGDatabase
             get
             {
                 if (SizeGetter == null) return DefaultPageSize;
-                var pager = SizeGetter();
-                return pager <= 0 ? DefaultPageSize : pager;
+                var size = SizeGetter();
+                return size <= 0 ? DefaultPageSize : size;
             }
             // The setter clamps to at least 1, so typing 0 or a negative number stores 1.
             set { SizeSetter?.Invoke(Mathf.Max(1, value)); }
@@ -215,9 +215,7 @@ namespace BansheeGz.BGDatabase
                     Refresh();
                 }
 
-            // The height variable is overwritten with the Go button width; the nav button options
-            // were already built above.
-            if (Button("Go", GUILayout.Width(height = style.CalcSize(new GUIContent("Go")).x)))
+            if (Button("Go", GUILayout.Width(style.CalcSize(new GUIContent("Go")).x)))
             {
                 var rowsNumberStr = "";
                 // Lambda runs every frame while the popup is open; returning true closes it.
@@ -238,7 +236,7 @@ namespace BansheeGz.BGDatabase
                                 {
                                     // Integer division picks the page that holds the row: row 45
                                     // at size 20 gives page 2.
-                                    page = Mathf.FloorToInt(1.0f * (index / PageSize));
+                                    page = index / PageSize;
                                     BGRuntimeUtility.ResetHotControl();
                                     FireEvent();
                                     exit = true;
