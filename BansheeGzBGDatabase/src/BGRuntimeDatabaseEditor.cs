@@ -54,7 +54,7 @@ namespace BansheeGz.BGDatabase
         private BGRuntimeEditorTableSettings guiSettings;
 
         [SerializeField, HideInInspector]
-        private int defaultPageSize = 20;
+        private int defaultPageSize = BGRuntimePager.DefaultPageSize;
         
         private BGRuntimeEntitiesTableContext context;
 

@@ -62,7 +62,7 @@ namespace BansheeGz.BGDatabase
 			protected override void TopLeftButton()
 			{
 				// Pop returns to the parent table view.
-				if (GUILayout.Button("<< " + field.Meta.Name, context.guiCustomization.GetToolbarStyle(BGRuntimeStyle.Button), GUILayout.Width(140)))
+				if (GUILayout.Button("<< " + field.Meta.Name, context.guiCustomization.GetToolbarStyle(BGRuntimeStyle.Button), GUILayout.Width(TopLeftButtonWidth)))
 					BGRuntimeDatabaseEditor.Pop();
 			}
 		}
