@@ -10,7 +10,7 @@ using State = BansheeGz.BGDatabase.BGRuntimeEditorItemStateEnum;
 
 namespace Tests
 {
-    /// <summary>Jobs 12-14: the script API, the two settings modes and the inspector's Table Settings window.</summary>
+    /// <summary>The script API, the two settings modes and the inspector's Table Settings window.</summary>
     public class ApiSettingsTests : UiTest
     {
         internal const string MainKey = "BansheeGz.BGDatabase.Editor.BGSettingsEditorModel";

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 7: editing a cell of every field kind through its cell editor.</summary>
+    /// <summary>Editing a cell of every field kind through its cell editor.</summary>
     public class EditCellTests : UiTest
     {
         private static string Text(string table, string field, int row) => Meta(table).GetField(field).ToString(row);

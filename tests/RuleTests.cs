@@ -10,7 +10,7 @@ using State = BansheeGz.BGDatabase.BGRuntimeEditorItemStateEnum;
 
 namespace Tests
 {
-    /// <summary>The rules the jobs rest on: settings blobs and modes, pager, filter, load, viewport, start-up.</summary>
+    /// <summary>The rules the editor rests on: settings blobs and modes, pager, filter, load, viewport, start-up.</summary>
     public class RuleTests : UiTest
     {
         private static BGRuntimeEditorFieldSettings FieldState(State state) => new BGRuntimeEditorFieldSettings {State = state};

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 9: the Tools menu.</summary>
+    /// <summary>The Tools menu.</summary>
     public class ToolTests : UiTest
     {
         private static void Tool(string name)

@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 1-6, 8, 10, 11: the window, the toolbar and the grid, driven as a user would.</summary>
-    public class JobTests : UiTest
+    /// <summary>The window, the toolbar and the grid, driven as a user would.</summary>
+    public class WindowTests : UiTest
     {
         [Fact]
         public void StartShowsFirstTableToolbarAndRows()
