@@ -100,13 +100,13 @@ namespace BansheeGz.BGDatabase
                             GUIUtility.ExitGUI();
                         }
 
-                        var showAll = GUILayout.Toggle(onlySelected, "Only included");
-                        if (showAll != onlySelected)
+                        var newVal = GUILayout.Toggle(onlySelected, "Only included");
+                        if (newVal != onlySelected)
                         {
                             // Goes back to the first page, since the filtered count can shrink and
                             // the old page might be past the end.
                             pager.Page = 0;
-                            onlySelected = showAll;
+                            onlySelected = newVal;
                         }
 
                         pager.Gui();

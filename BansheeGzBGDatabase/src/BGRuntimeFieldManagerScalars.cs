@@ -193,12 +193,12 @@ namespace BansheeGz.BGDatabase
             var transferFocus = new BGTransferFocus(true);
             // Scroll position is captured by the closure, so it persists across passes while the
             // popup is open.
-            var listPos = Vector2.zero;
+            var scrollPos = Vector2.zero;
             BGRuntimeDatabaseEditor.Popup(340, 240, "Set value", () =>
             {
                 // A fixed 320x200 scroll area inside the 340x240 popup; both scrollbars are always
                 // shown.
-                listPos = GUILayout.BeginScrollView(listPos, true, true, GUILayout.Width(320), GUILayout.Height(200));
+                scrollPos = GUILayout.BeginScrollView(scrollPos, true, true, GUILayout.Width(320), GUILayout.Height(200));
                 transferFocus.Start();
 
                 newValue = GUILayout.TextArea(newValue, GUI.skin.textArea, GUILayout.ExpandWidth(true),

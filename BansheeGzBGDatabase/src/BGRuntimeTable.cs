@@ -232,10 +232,10 @@ namespace BansheeGz.BGDatabase {
 				for (int i = 0; i < columns.Count; i++) {
 					TableColumn column = columns[i];
 					if (column.SetWidth == null) continue;
-					Rect graphRect = rects[i];
+					Rect headerRect = rects[i];
 					// An 8-pixel grab zone centred on each header's right edge.
-					Rect rectToCheck = new Rect(graphRect) {
-						x = graphRect.xMax - 4, width = 8
+					Rect rectToCheck = new Rect(headerRect) {
+						x = headerRect.xMax - 4, width = 8
 					};
 					if (!rectToCheck.Contains(mousePosition)) continue;
 					BGRuntimeUtility.DrawResizeCursor(mousePosition, BGBinaryRuntimeResources.BGResizeH.Texture);

@@ -118,12 +118,12 @@ namespace BansheeGz.BGDatabase
 		public static void CopyTo(Stream input, Stream output)
 		{
 			var buffer = new byte[65536];
-			int num;
+			int count;
 			// Read returns 0 only at the end of the stream. Partial reads are written as they
 			// come.
-			while ((num = input.Read(buffer, 0, buffer.Length)) > 0)
+			while ((count = input.Read(buffer, 0, buffer.Length)) > 0)
 			{
-				output.Write(buffer, 0, num);
+				output.Write(buffer, 0, count);
 			}
 		}
 	}
